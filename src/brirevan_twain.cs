@@ -557,7 +557,8 @@ namespace SOLVEDOR
                     TransferOptions transferOptions = new TransferOptions();
                     transferOptions.TransferMode = TransferMode.Binary;
 
-                    tempPath = CombineWithin(System.Environment.GetFolderPath(System.Environment.SpecialFolder.InternetCache), fileName);
+                    string cacheFolder = System.Environment.GetFolderPath(System.Environment.SpecialFolder.InternetCache);
+                    tempPath = CombineWithin(cacheFolder == "" ? Path.GetTempPath() : cacheFolder, fileName);
 
                     session.GetFiles(ftpPath + fileName, tempPath).Check();
                     donen = tempPath;
@@ -826,6 +827,12 @@ namespace SOLVEDOR
         {
             Property p = FindProperty(device.Properties, propertyId);
             return (p != null) ? p.Value : null;
+        }
+        public static void SetDeviceProperty(Device device, int propertyId, object value)
+        {
+            Property p = FindProperty(device.Properties, propertyId);
+            if (p != null)
+                p.set_Value(ref value);
         }
 
         public static void SelectDeviceDocumentHandling(
