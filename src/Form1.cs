@@ -16,8 +16,11 @@ namespace SOLVEDOR
 
         public void setProgress(int value)
         {
-            progressBar1.Value = value;
-            progressBar1.Refresh();
+            if (progressBar1.Value != value)
+            {
+                progressBar1.Value = value;
+                Application.DoEvents();
+            }
         }
     }
 }
