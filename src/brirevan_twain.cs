@@ -387,7 +387,7 @@ namespace SOLVEDOR
             catch (TwainException ex)
             {
 
-                devices = "8Hata: " + ex.Message;
+                return "8Hata: " + ex.Message;
             }
             catch (Exception ex)
             {
@@ -839,8 +839,8 @@ namespace SOLVEDOR
             Device device, DeviceDocumentHandling handling)
         {
             int iHandling = (int)handling;
-            int iCapabilities = (int)GetDeviceProperty(
-                device, DEVICE_PROPERTY_DOCUMENT_HANDLING_CAPABILITIES_ID);
+            int iCapabilities = (int)(GetDeviceProperty(
+                device, DEVICE_PROPERTY_DOCUMENT_HANDLING_CAPABILITIES_ID) ?? 0);
             if ((iHandling & iCapabilities) != 0)
             {
                 if ((iHandling & (int)DeviceDocumentHandling.Feeder) != 0)

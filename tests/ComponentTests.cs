@@ -54,6 +54,7 @@ namespace SOLVEDOR.Tests
         public void SetPropTakesOnlyAKnownPixelType()
         {
             brirevan_twain scan = Create("Epson B");
+            Assert.Equal("8Hata: No data source is open.", scan.setProp("300", "RGB"));
             scan.selectSource("Epson B");
             Assert.Equal("0", scan.setProp("300", "RGB"));
             Assert.Equal("Epson B;", scan.devices);
