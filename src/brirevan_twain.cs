@@ -111,11 +111,11 @@ namespace SOLVEDOR
 
 
 
-        private string g;
+        private string message;
         public string messageValue
         {
-            get { return g; }
-            set { g = value; }
+            get { return message; }
+            set { message = value; }
         }
 
 
@@ -398,7 +398,7 @@ namespace SOLVEDOR
 
         public string ftpGonder(string transferTip, string ip, string userName, string pass, string ftpPath, string tempPath, string fingerPrint,bool dosyaAc = true)
         {
-            string resonse = "";
+            string response = "";
 
             try
             {
@@ -464,16 +464,16 @@ namespace SOLVEDOR
 
                     session.PutFiles(tempPath, ftpPath).Check();
 
-                    resonse = "0";
+                    response = "0";
 
                 }
             }
 
             catch (Exception ex)
             {
-                resonse = "Belge sunucuya kayıt edilemedi. ( " + ex.Message + " )";
+                response = "Belge sunucuya kayıt edilemedi. ( " + ex.Message + " )";
                 dosyaAc = false;
-                return resonse;
+                return response;
             }
             finally
             {
@@ -484,7 +484,7 @@ namespace SOLVEDOR
             }
         
 
-            return resonse;
+            return response;
         }
 
 
