@@ -29,8 +29,6 @@ namespace SOLVEDOR
 
         public string devices,resolutions, pixelTypes, wiaOrTwain,sonuc = null;
 
-        Thread ftpThread;
-
         public enum DeviceDocumentHandling
         {
             Feeder = 1,
@@ -276,9 +274,8 @@ namespace SOLVEDOR
 
                 response = localPath;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                response = "HATA : " + ex.Message;
                 response = "1";
                 open = "false";
             }
@@ -456,8 +453,7 @@ namespace SOLVEDOR
 
                     session.Open(sessionOptions);
 
-                    TimeSpan transferTimeout = new TimeSpan(0, 0, 0, 60, 0);
-                    session.Timeout = transferTimeout;
+                    session.Timeout = new TimeSpan(0, 0, 0, 60, 0);
 
                     TransferOptions transferOptions = new TransferOptions();
                     transferOptions.TransferMode = TransferMode.Binary;
@@ -551,8 +547,7 @@ namespace SOLVEDOR
 
                     session.Open(sessionOptions);
 
-                    TimeSpan transferTimeout = new TimeSpan(0, 0, 0, 60, 0);
-                    session.Timeout = transferTimeout;
+                    session.Timeout = new TimeSpan(0, 0, 0, 60, 0);
 
                     TransferOptions transferOptions = new TransferOptions();
                     transferOptions.TransferMode = TransferMode.Binary;
@@ -641,8 +636,7 @@ namespace SOLVEDOR
 
                     session.Open(sessionOptions);
 
-                    TimeSpan transferTimeout = new TimeSpan(0, 0, 0, 60, 0);
-                    session.Timeout = transferTimeout;
+                    session.Timeout = new TimeSpan(0, 0, 0, 60, 0);
 
                     TransferOptions transferOptions = new TransferOptions();
                     transferOptions.TransferMode = TransferMode.Binary;
@@ -739,8 +733,7 @@ namespace SOLVEDOR
 
                     session.Open(sessionOptions);
 
-                    TimeSpan transferTimeout = new TimeSpan(0, 0, 0, 60, 0);
-                    session.Timeout = transferTimeout;
+                    session.Timeout = new TimeSpan(0, 0, 0, 60, 0);
 
                     TransferOptions transferOptions = new TransferOptions();
                     transferOptions.TransferMode = TransferMode.Binary;
@@ -801,7 +794,7 @@ namespace SOLVEDOR
         }
         private class WIA_ERRORS
         {
-            public const uint BASE_VAL_WIA_ERROR = ((UInt32)0x80210000);
+            public const uint BASE_VAL_WIA_ERROR = 0x80210000;
             public const uint WIA_ERROR_PAPER_EMPTY = (BASE_VAL_WIA_ERROR + 3);
         }
         private class WIA_DPS_DOCUMENT_HANDLING_STATUS
